@@ -265,6 +265,7 @@ public class GameTests
         Assert.Null(Play.Find("Canvas_Minigame"));
         Play.ThroughTutorial();
         Assert.Null(Play.Find("Canvas_SplashScreen"));
+        Assert.NotNull(Play.Find("Canvas_Minigame"));
         Host.Step("click Canvas_Minigame/Button_Menu");
         Assert.NotNull(Play.Find("Canvas_InGameMenu"));
         Host.Step("click Canvas_InGameMenu/Panel/Button_ExitMenu");
