@@ -174,8 +174,8 @@ public class DialogBox : Manager<DialogBox>
 					break;
 				}
 			}
-			currentPositionInSegment = 0;
-			return currentText[currentScreen].ToCharArray()[currentLetter + numbersToAddBefore].ToString();
+			currentPositionInSegment = -1;
+			return FindNextLetterInSpecialSegment();
 		}
 		else
 		{

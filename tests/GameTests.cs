@@ -202,6 +202,10 @@ public class GameTests
         Host.Step("hold E 1");
         Assert.Equal(1, listener.calls);
         Assert.False(Play.Find("DialogBox"));
+
+        Manager<DialogBox>.Instance.StartDialog(listener, new[] { "<b>I</b> am." }, Play.Find("TutorialChar"));
+        Host.Step("wait 8");
+        Assert.Equal("<b>I</b> a", Play.DialogText);
     }
 
     [Fact]
