@@ -138,7 +138,7 @@ public static class Scenes
         Solid(Make("Zone_collider_OUT_FOREST", OnSurface(-100, 0, 0), layer: 2), 10, true);
         Solid(Make("Zone_collider_IN_HOLE", new Vector3(0, 60, 0), layer: 2), 10, true);
 
-        // Every light stands under a parent, as PlayerLightManager reads the parent's tag.
+        // Each light stands under a parent, whose tag and collider PlayerLightManager reads.
         Add<Light>(Make("Sun", new Vector3(0, 500, 0), Make("Sky", Vector3.zero), "DirectionalLight"));
         Add<Light>(Make("ShardLight", OnSurface(-10, 10, 2), Make("Shard", OnSurface(-10, 10, 1), tag: "Shard")));
         Add<Light>(Make("CaveLampLight", new Vector3(4, 61, 0), Solid(Make("CaveLamp", new Vector3(4, 60, 0)), 0.5f)));

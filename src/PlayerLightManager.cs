@@ -68,10 +68,9 @@ public class PlayerLightManager : MonoBehaviour {
         {
             foreach (Light g in stuffHavingLight)
             {
-                // Assumes every light has a parent, since the parent's tag is read. Outside, every
-                // light except shard children and directional lights is switched off on every
-                // frame.
-                if(!g.gameObject.transform.parent.gameObject.CompareTag("Shard") && !g.gameObject.CompareTag("DirectionalLight"))
+                // Outside, every light except shard children and directional lights is switched off
+                // on every frame; a light with no parent is no shard child.
+                if((g.transform.parent == null || !g.gameObject.transform.parent.gameObject.CompareTag("Shard")) && !g.gameObject.CompareTag("DirectionalLight"))
                 {
                     g.enabled = false;
                 }
@@ -108,7 +107,7 @@ public class PlayerLightManager : MonoBehaviour {
                     {
                         // A light is only matched when its parent is one of the nearby collider
                         // objects; matching lights are switched on and rendered per-pixel.
-                        if (h.Equals(g.transform.parent.gameObject))
+                        if (g.transform.parent != null && h.Equals(g.transform.parent.gameObject))
                         {
                             if (shouldbeEnabled != LightRenderMode.ForcePixel)
                             {

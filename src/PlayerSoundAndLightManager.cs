@@ -100,9 +100,9 @@ public class PlayerSoundAndLightManager : MonoBehaviour
 
             foreach (var i in stuffHavingLight)
             {
-                // Runs every frame while outside; lights whose parent is tagged Shard stay as they
-                // were. Every light needs a parent here, or this line throws.
-                if (!i.gameObject.transform.parent.gameObject.CompareTag("Shard"))
+                // Runs every frame while outside; lights whose parent is tagged Shard and directional
+                // lights stay as they were. A light with no parent is no shard child.
+                if ((i.transform.parent == null || !i.gameObject.transform.parent.gameObject.CompareTag("Shard")) && !i.gameObject.CompareTag("DirectionalLight"))
                 {
                     i.enabled = false;
                 }
@@ -138,7 +138,7 @@ public class PlayerSoundAndLightManager : MonoBehaviour
                     {
                         // A light counts as close only if its direct parent is one of the
                         // overlapped objects, not any deeper ancestor.
-                        if (go.Equals(i.transform.parent.gameObject) && currentMode != LightRenderMode.ForcePixel)
+                        if (i.transform.parent != null && go.Equals(i.transform.parent.gameObject) && currentMode != LightRenderMode.ForcePixel)
                         {
                             currentMode = LightRenderMode.ForcePixel;
                             i.enabled = true;

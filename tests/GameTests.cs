@@ -291,6 +291,9 @@ public class GameTests
     {
         Play.StartGame();
         Light near = Play.Find("CaveLampLight").GetComponent<Light>(), far = Play.Find("FarCaveLampLight").GetComponent<Light>();
+        Light lantern = new GameObject("Lantern").AddComponent<Light>();
+        var lights = Play.Player.GetComponent<PlayerLightManager>();
+        lights.stuffHavingLight = lights.stuffHavingLight.Prepend(lantern).ToArray();
         Host.Step("hold LeftShift+Alpha3 1");
         Host.Step("wait 30");
         Assert.False(Manager<GravityAttractor>.Instance.GetInsideOutside());
@@ -306,6 +309,18 @@ public class GameTests
         Assert.NotNull(Play.Find("Sun"));
         Assert.Equal(Color.white, RenderSettings.ambientLight);
         Assert.False(near.enabled);
+        Assert.False(lantern.enabled);
+    }
+
+    [Fact]
+    public void Caves_TheOlderLightManagerKeepsTheSunOnAndSwitchesOffALightWithNoParent()
+    {
+        Play.StartGame();
+        Light lantern = new GameObject("Lantern").AddComponent<Light>();
+        Play.Player.gameObject.AddComponent<PlayerSoundAndLightManager>().closeGameObjectWithLights = new List<GameObject>();
+        Host.Step("wait 2");
+        Assert.True(Play.Find("Sun").GetComponent<Light>().enabled);
+        Assert.False(lantern.enabled);
     }
 
     [Fact]
