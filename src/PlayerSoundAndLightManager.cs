@@ -159,8 +159,8 @@ public class PlayerSoundAndLightManager : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // Zone names are matched against the current outside flag, so crossing a zone boundary
-        // while switching between surface and cave can leave a flag set.
+        // Zone names are matched against the current outside flag; leaving is matched by the
+        // zone's own name, so a zone left after switching between surface and cave is cleared.
         if (outside)
         {
             switch (other.gameObject.name)
@@ -217,7 +217,7 @@ public class PlayerSoundAndLightManager : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (outside)
+        if (other.gameObject.name.StartsWith("Zone_collider_OUT_"))
         {
             switch (other.gameObject.name)
             {

@@ -150,9 +150,9 @@ public class PlayerSoundManager : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        // Exit uses the current outside state, so a zone left after switching between inside and
-        // outside keeps its flag set.
-        if (outside)
+        // Exit is matched by the zone's own name, so a zone left after switching between inside
+        // and outside is cleared too.
+        if (other.gameObject.name.StartsWith("Zone_collider_OUT_"))
         {
             switch (other.gameObject.name)
             {

@@ -340,6 +340,13 @@ public class GameTests
             Host.Step("wait 2");
             Assert.Equal(state, State(group));
         }
+        // The desert zone reaches below the surface: the player goes inside there, then leaves the zone.
+        Host.Step("hold LeftShift+Alpha2 1");
+        Play.Player.position = Scenes.OnSurface(100, 0, -5);
+        Host.Step("wait 2");
+        Host.Step("hold LeftShift+Alpha1 1");
+        Host.Step("wait 2");
+        Assert.Equal("Neutral", State("OutsideEnvironment"));
         AkSoundEngine.posted.Clear();
         Host.Step("hold W 30");
         Assert.Equal(2, AkSoundEngine.posted.Count(e => e == "Play_Footstep@PlayerModel"));
