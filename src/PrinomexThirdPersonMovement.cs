@@ -49,7 +49,7 @@ public class PrinomexThirdPersonMovement : Manager<PrinomexThirdPersonMovement>
         }
 
         // grounded comes from the ground check of the previous frame.
-        if (Input.GetKey(KeyCode.Space) && grounded)
+        if (Input.GetKeyDown(KeyCode.Space) && grounded)
         {
             rb.AddForce(transform.up * jumpForce);
             jumpSound.Post(gameObject);

@@ -42,8 +42,8 @@ public class GameTests
         Assert.Equal(1, Play.Animator("PlayerModel").GetFloat("speedPercent"));
 
         AkSoundEngine.posted.Clear();
-        Host.Step("hold Space 1");
-        Assert.Contains("Play_Jump@Player", AkSoundEngine.posted);
+        Host.Step("hold Space 3");
+        Assert.Equal(new[] { "Play_Jump@Player" }, AkSoundEngine.posted);
         Assert.True(Play.Player.GetComponent<Rigidbody>().velocity.y > 0);
         Host.Step("wait 40");
         Assert.False(Play.Animator("PlayerModel").GetBool("Ground"));
