@@ -151,8 +151,11 @@ public static class Scenes
         GameObject lake = Make("Lake", OnSurface(-20, -20, 0));
         Add<SkinnedMeshRenderer>(lake);
         Add<LakeMotion>(lake);
-        Add<setWorldUp>(Make("Tree", OnSurface(20, 20, 0)), s => { s.outside = true; s.randomizeRotationOnSingleAxis = true; });
-        Add<setWorldUp>(Make("Stalactite", new Vector3(30, 50, 0)), s => s.outside = false);
+        // Both are placed tilted; setWorldUp keeps that rotation and turns their up axis to the planet.
+        GameObject tree = Make("Tree", OnSurface(20, 20, 0)), stalactite = Make("Stalactite", new Vector3(30, 50, 0));
+        tree.transform.rotation = stalactite.transform.rotation = Quaternion.Euler(20, 0, 30);
+        Add<setWorldUp>(tree, s => { s.outside = true; s.randomizeRotationOnSingleAxis = true; });
+        Add<setWorldUp>(stalactite, s => s.outside = false);
 
         GameObject rock = Solid(Make("Rock", Vector3.zero, Make("Prefabs", Vector3.zero), layer: 9), 1);
         Add<Renderer>(rock);

@@ -54,25 +54,24 @@ public class setWorldUp : MonoBehaviour
             switch (axis)
             {
                 case Axis.y_up:
-                    // FromToRotation gives only the rotation between the two directions and is
-                    // assigned as the whole rotation, so any earlier rotation, including the
-                    // random spin, is not kept.
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, gravityUp);
+                    // FromToRotation gives only the rotation between the two directions, so it is
+                    // put before the earlier rotation, which keeps the random spin.
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, gravityUp) * this.transform.rotation;
                     break;
                 case Axis.y_down:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, -gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, -gravityUp) * this.transform.rotation;
                     break;
                 case Axis.x_up:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, gravityUp) * this.transform.rotation;
                     break;
                 case Axis.x_down:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, -gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, -gravityUp) * this.transform.rotation;
                     break;
                 case Axis.z_up:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, gravityUp) * this.transform.rotation;
                     break;
                 case Axis.z_down:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, -gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, -gravityUp) * this.transform.rotation;
                     break;
                 default:
                     break;
@@ -85,22 +84,22 @@ public class setWorldUp : MonoBehaviour
             switch (axis)
             {
                 case Axis.y_up:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, -gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, -gravityUp) * this.transform.rotation;
                     break;
                 case Axis.y_down:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.up, gravityUp) * this.transform.rotation;
                     break;
                 case Axis.x_up:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, -gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, -gravityUp) * this.transform.rotation;
                     break;
                 case Axis.x_down:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.right, gravityUp) * this.transform.rotation;
                     break;
                 case Axis.z_up:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, -gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, -gravityUp) * this.transform.rotation;
                     break;
                 case Axis.z_down:
-                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, gravityUp);
+                    this.transform.rotation = Quaternion.FromToRotation(this.transform.forward, gravityUp) * this.transform.rotation;
                     break;
                 default:
                     break;
