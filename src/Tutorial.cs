@@ -49,6 +49,8 @@ public class Tutorial : MonoBehaviour, DialogFinished
             CapsuleCollider collider = initCrystals.GetComponent<CapsuleCollider>();
             collider.enabled = false;
             Manager<GameManager>.Instance.currentGameState = GameManager.GameState.InControl;
+            // Destroy waits for the frame's end, and Update needs the tutorial camera, so it stops now.
+            enabled = false;
             Destroy(gameObject);
         }
         else
