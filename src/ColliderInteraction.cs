@@ -27,15 +27,14 @@ public class ColliderInteraction : Manager<ColliderInteraction>
         if (Manager<GameManager>.Instance.currentGameState != GameManager.GameState.InControl)
             return;
 
-        RaycastHit[] whatcanyouseethere;
         // A zero-length origin overlap is avoided by sweeping up by radius. Among all hits, the
         // last matching interactable wins.
-        whatcanyouseethere = Physics.SphereCastAll(transform.position, radius, Vector3.up, radius, layermask);
-        if (whatcanyouseethere.Length != 0)
+        RaycastHit[] hits = Physics.SphereCastAll(transform.position, radius, Vector3.up, radius, layermask);
+        if (hits.Length != 0)
         {
-            foreach (RaycastHit temp in whatcanyouseethere)
+            foreach (RaycastHit hit in hits)
             {
-                IInteractable interactable = temp.collider.gameObject.GetComponent<IInteractable>();
+                IInteractable interactable = hit.collider.gameObject.GetComponent<IInteractable>();
                 if (interactable != null)
                 {
                     // Outside, only objects on layer 12 count; inside, everything except layer 12
@@ -43,13 +42,13 @@ public class ColliderInteraction : Manager<ColliderInteraction>
                     if (Manager<GravityAttractor>.Instance.GetInsideOutside())
                     {
                         // Do nothing unless inside layer
-                        if (temp.collider.gameObject.layer != 12)
+                        if (hit.collider.gameObject.layer != 12)
                             continue;
                     }
                     else
                     {
                         // Do nothing if inside layer
-                        if (temp.collider.gameObject.layer == 12)
+                        if (hit.collider.gameObject.layer == 12)
                             continue;
                     }
 
@@ -57,8 +56,8 @@ public class ColliderInteraction : Manager<ColliderInteraction>
                     interactionIndicator.SetActive(true);
                     // The indicator sits 2 units along the object's up axis and is flipped to
                     // point back down at it.
-                    interactionIndicator.transform.position = temp.collider.transform.position + (temp.collider.transform.up * 2);
-                    interactionIndicator.transform.up = -temp.collider.transform.up;
+                    interactionIndicator.transform.position = hit.collider.transform.position + (hit.collider.transform.up * 2);
+                    interactionIndicator.transform.up = -hit.collider.transform.up;
                     interactionObject = interactable;
                 }
             }
