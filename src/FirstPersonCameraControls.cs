@@ -75,8 +75,7 @@ public class FirstPersonCameraControls : Manager<FirstPersonCameraControls>
         }
         else
         {
-            Vector3 mainHitVector = new Vector3(rh.point.x, rh.point.y, rh.point.z);
-            transform.LookAt(mainHitVector, transform.parent.up);
+            transform.LookAt(rh.point, transform.parent.up);
         }
     }
 

@@ -33,11 +33,9 @@ public class MouseAimCamera : MonoBehaviour
 
     void LateUpdate ()
     {
-        float x = Input.GetAxis("Mouse X") * rotateSpeed * Time.deltaTime;
-        horizontal += x;
+        horizontal += Input.GetAxis("Mouse X") * rotateSpeed * Time.deltaTime;
 
-        float y = -Input.GetAxis("Mouse Y") * rotateSpeed * Time.deltaTime;
-        vertical += y;
+        vertical += -Input.GetAxis("Mouse Y") * rotateSpeed * Time.deltaTime;
 
         // Each frame the camera restarts 7 units behind the target and is then orbited by the
         // summed angles, so drift never builds up.

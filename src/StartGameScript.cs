@@ -13,8 +13,7 @@ public class StartGameScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Button button = startButton.GetComponent<Button>();
-        button.onClick.AddListener(TaskOnClick);
+        startButton.onClick.AddListener(TaskOnClick);
 
         // Frees and shows the cursor on the start screen, since gameplay may have locked it.
         Cursor.lockState = CursorLockMode.None;
