@@ -66,13 +66,13 @@ public class PlayerLightManager : MonoBehaviour {
 
         if (outside)
         {
-            foreach (Light g in stuffHavingLight)
+            foreach (Light light in stuffHavingLight)
             {
                 // Outside, every light except shard children and directional lights is switched off
                 // on every frame; a light with no parent is no shard child.
-                if((g.transform.parent == null || !g.gameObject.transform.parent.gameObject.CompareTag("Shard")) && !g.gameObject.CompareTag("DirectionalLight"))
+                if((light.transform.parent == null || !light.gameObject.transform.parent.gameObject.CompareTag("Shard")) && !light.gameObject.CompareTag("DirectionalLight"))
                 {
-                    g.enabled = false;
+                    light.enabled = false;
                 }
             }
         }
@@ -90,36 +90,36 @@ public class PlayerLightManager : MonoBehaviour {
                 }
             }
 
-            foreach (Light g in stuffHavingLight)
+            foreach (Light light in stuffHavingLight)
             {
                 // Lights tagged ImportantLight are always per-pixel and enabled inside, whatever
                 // their distance.
-                if (g.gameObject.CompareTag("ImportantLight"))
+                if (light.gameObject.CompareTag("ImportantLight"))
                 {
-                    g.renderMode = LightRenderMode.ForcePixel;
-                    g.enabled = true;
+                    light.renderMode = LightRenderMode.ForcePixel;
+                    light.enabled = true;
                 }
                 else
                 {
-                    LightRenderMode shouldbeEnabled = LightRenderMode.ForceVertex;
-                    g.renderMode = LightRenderMode.ForceVertex;
-                    foreach (GameObject h in closeGameObjectWithLights)
+                    LightRenderMode currentMode = LightRenderMode.ForceVertex;
+                    light.renderMode = LightRenderMode.ForceVertex;
+                    foreach (GameObject go in closeGameObjectWithLights)
                     {
                         // A light is only matched when its parent is one of the nearby collider
                         // objects; matching lights are switched on and rendered per-pixel.
-                        if (g.transform.parent != null && h.Equals(g.transform.parent.gameObject))
+                        if (light.transform.parent != null && go.Equals(light.transform.parent.gameObject))
                         {
-                            if (shouldbeEnabled != LightRenderMode.ForcePixel)
+                            if (currentMode != LightRenderMode.ForcePixel)
                             {
-                                shouldbeEnabled = LightRenderMode.ForcePixel;
-                                g.enabled = true;
+                                currentMode = LightRenderMode.ForcePixel;
+                                light.enabled = true;
                             }
                         }
                     }
-                    g.renderMode = shouldbeEnabled;
-                    if (!g.enabled && shouldbeEnabled == LightRenderMode.ForceVertex)
+                    light.renderMode = currentMode;
+                    if (!light.enabled && currentMode == LightRenderMode.ForceVertex)
                     {
-                        g.enabled = false;
+                        light.enabled = false;
                     }
                 }
             }

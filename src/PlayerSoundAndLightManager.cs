@@ -98,13 +98,13 @@ public class PlayerSoundAndLightManager : MonoBehaviour
         if (outside)
         {
 
-            foreach (var i in stuffHavingLight)
+            foreach (var light in stuffHavingLight)
             {
                 // Runs every frame while outside; lights whose parent is tagged Shard and directional
                 // lights stay as they were. A light with no parent is no shard child.
-                if ((i.transform.parent == null || !i.gameObject.transform.parent.gameObject.CompareTag("Shard")) && !i.gameObject.CompareTag("DirectionalLight"))
+                if ((light.transform.parent == null || !light.gameObject.transform.parent.gameObject.CompareTag("Shard")) && !light.gameObject.CompareTag("DirectionalLight"))
                 {
-                    i.enabled = false;
+                    light.enabled = false;
                 }
             }
         }
@@ -114,42 +114,42 @@ public class PlayerSoundAndLightManager : MonoBehaviour
             // to per-pixel.
             closeGameObjects = Physics.OverlapSphere(this.transform.position, 100.0f);
             closeGameObjectWithLights.Clear();
-            foreach (var go in closeGameObjects)
+            foreach (var c in closeGameObjects)
             {
-                if (go.gameObject.GetComponentInChildren<Light>() != null)
+                if (c.gameObject.GetComponentInChildren<Light>() != null)
                 {
-                    closeGameObjectWithLights.Add(go.gameObject);
+                    closeGameObjectWithLights.Add(c.gameObject);
                 }
             }
-            foreach (var i in stuffHavingLight)
+            foreach (var light in stuffHavingLight)
             {
                 // Lights tagged ImportantLight are always per-pixel and on inside, regardless of
                 // distance.
-                if (i.gameObject.CompareTag("ImportantLight"))
+                if (light.gameObject.CompareTag("ImportantLight"))
                 {
-                    i.renderMode = LightRenderMode.ForcePixel;
-                    i.enabled = true;
+                    light.renderMode = LightRenderMode.ForcePixel;
+                    light.enabled = true;
                 }
                 else
                 {
                     LightRenderMode currentMode = LightRenderMode.ForceVertex;
-                    i.renderMode = LightRenderMode.ForceVertex;
+                    light.renderMode = LightRenderMode.ForceVertex;
                     foreach (var go in closeGameObjectWithLights)
                     {
                         // A light counts as close only if its direct parent is one of the
                         // overlapped objects, not any deeper ancestor.
-                        if (i.transform.parent != null && go.Equals(i.transform.parent.gameObject) && currentMode != LightRenderMode.ForcePixel)
+                        if (light.transform.parent != null && go.Equals(light.transform.parent.gameObject) && currentMode != LightRenderMode.ForcePixel)
                         {
                             currentMode = LightRenderMode.ForcePixel;
-                            i.enabled = true;
+                            light.enabled = true;
                         }
                     }
-                    i.renderMode = currentMode;
+                    light.renderMode = currentMode;
                     // Lights out of range are set to vertex mode but not switched on; ones already
                     // enabled stay enabled.
-                    if (i.enabled == false && currentMode == LightRenderMode.ForceVertex)
+                    if (light.enabled == false && currentMode == LightRenderMode.ForceVertex)
                     {
-                        i.enabled = false;
+                        light.enabled = false;
                     }
                 }
             }
