@@ -25,12 +25,12 @@ public class LakeMotion : MonoBehaviour
             timer = 0;
 
         // Fraction of the blend done, from 0 to 1; with time 1 and timer 0.25 it gives 0.75.
-        float procstatus = ((time - timer) / time);
+        float blendFraction = ((time - timer) / time);
 
-        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(0, Mathf.Lerp(old_up, up, procstatus));
-        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(1, Mathf.Lerp(old_down, down, procstatus));
-        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(2, Mathf.Lerp(old_left, left, procstatus));
-        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(3, Mathf.Lerp(old_right, right, procstatus));
+        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(0, Mathf.Lerp(old_up, up, blendFraction));
+        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(1, Mathf.Lerp(old_down, down, blendFraction));
+        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(2, Mathf.Lerp(old_left, left, blendFraction));
+        gameObject.GetComponent<SkinnedMeshRenderer>().SetBlendShapeWeight(3, Mathf.Lerp(old_right, right, blendFraction));
 
         
         // At the end of each one-second blend, the weights reached become the new start and fresh

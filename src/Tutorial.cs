@@ -45,8 +45,8 @@ public class Tutorial : MonoBehaviour, DialogFinished
         {
             // With the tutorial off, the hole_collider capsule is disabled and control is given at
             // once.
-            GameObject initCrystals = GameObject.Find("hole_collider");
-            CapsuleCollider collider = initCrystals.GetComponent<CapsuleCollider>();
+            GameObject hole = GameObject.Find("hole_collider");
+            CapsuleCollider collider = hole.GetComponent<CapsuleCollider>();
             collider.enabled = false;
             Manager<GameManager>.Instance.currentGameState = GameManager.GameState.InControl;
             // Destroy waits for the frame's end, and Update needs the tutorial camera, so it stops now.
